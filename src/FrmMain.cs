@@ -593,6 +593,14 @@ namespace GBA_Rom_Builder
 
 		private void setNES_Popup(object sender, System.EventArgs e)
 		{
+			if(currom!=null)
+			{
+				nesmenuPPUHack.Checked=currom.PPUSpeedHack;
+				nesmenuCPUHack.Checked=currom.CPUSpeedHack;
+				nesmenuPALTiming.Checked=currom.PALTiming;
+				nesmenuSprite.Checked=!currom.ScreenFollow;
+				nesmenuMemory.Checked=currom.ScreenFollow;
+			}
 		}
 		private void nesmenuPPUHack_Click(object sender, System.EventArgs e)
 		{
