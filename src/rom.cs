@@ -1,5 +1,6 @@
 using System;
 using ICSharpCode.SharpZipLib.Zip;
+using ICSharpCode.SharpZipLib.Core;
 using System.Text;
 using System.IO;
 
@@ -20,6 +21,7 @@ namespace GBA_Rom_Builder
 		private bool prvPALTiming;
 		private bool prvScreenFollow;
 		private int prvScreenFollowVal;
+		private byte[] prvData;
 
 		public rom(string FileName, int sys)
 		{
@@ -28,7 +30,7 @@ namespace GBA_Rom_Builder
 		}
 		public void ValidateRom(int sys)
 		{
-			string[] foldersplit = FileName.Split('\\');
+			string[] foldersplit = FileName.Split('\\', '/');
 			string noDir = foldersplit[foldersplit.GetUpperBound(0)];
 			Stream fs1=null;
 			ZipEntry largest=null;
@@ -51,11 +53,12 @@ namespace GBA_Rom_Builder
 			else
 				fs1=File.OpenRead(FileName);
 
-			rom = new byte[fs1.Length];
-			fs1.Read(rom, 0, rom.Length);
+			rom = new byte[IsZip ? largest.Size : fs1.Length];
+			StreamUtils.ReadFully(fs1, rom);
+			Data=rom;
 
 			NoDir=noDir;
-			Size = (int)fs1.Length;
+			Size = rom.Length;
 			fs1.Close();
 	
 			//find the rom name
@@ -63,7 +66,7 @@ namespace GBA_Rom_Builder
 				Text = System.Text.Encoding.ASCII.GetString(rom, 0x134, FrmMain.sysInfo[FrmMain.sysnumGB].MaxTitleLength);
 			else
 			{
-				Text = noDir.Substring(0,noDir.Length-4);
+				Text = Path.GetFileNameWithoutExtension(noDir);
 				if(Text.Length > FrmMain.sysInfo[sys].MaxTitleLength)
 					Text = Text.Substring(0, FrmMain.sysInfo[sys].MaxTitleLength-1);
 			}
@@ -71,9 +74,9 @@ namespace GBA_Rom_Builder
 			if(sys==FrmMain.sysnumSMS) // sms/gg
 			{
 				int headerOffset=0;
-				if(rom[0]==0xF3 && rom[1]==0xED)
+				if(rom.Length % 0x4000 == 512)
 					headerOffset=512;
-				if((rom[0x7FFF + headerOffset] & 0xF0)>0x30)
+				if((rom[0x7FFF + headerOffset] & 0xF0)>0x40)
 					isGG=true;
 			}
 		}
@@ -133,6 +136,11 @@ namespace GBA_Rom_Builder
 		{
 			get{return prvIsGG;}
 			set{prvIsGG=value;}
+		}
+		public byte[] Data
+		{
+			get{return prvData;}
+			set{prvData=value;}
 		}
 		public bool IsZip
 		{
