@@ -501,6 +501,7 @@ namespace GBA_Rom_Builder
 			foreach(ToolBarButton b in toolBar1.Buttons)
 				b.Pushed = (b==pushed);
 			curSys=sys;
+			currom=null;
 
 			SetEmulator(curSys);
 			romFunctions.DisplayROMs(roms[curSys], lvRoms);

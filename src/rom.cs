@@ -76,7 +76,7 @@ namespace GBA_Rom_Builder
 				int headerOffset=0;
 				if(rom.Length % 0x4000 == 512)
 					headerOffset=512;
-				if((rom[0x7FFF + headerOffset] & 0xF0)>0x40)
+				if(rom.Length > 0x7FFF + headerOffset && (rom[0x7FFF + headerOffset] & 0xF0)>0x40)
 					isGG=true;
 			}
 		}

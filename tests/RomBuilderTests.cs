@@ -167,7 +167,12 @@ public class RomBuilderTests
 		Assert.False(ppu.Checked || memory.Checked);
 		Assert.True(((MenuItem)Field(f, "nesmenuSprite")).Checked);
 		ppu.PerformClick();
-		Assert.True(((rom)Field(f, "currom")).PPUSpeedHack);
+		rom a = (rom)Field(f, "currom");
+		Assert.True(a.PPUSpeedHack);
+		// on another system the menu no longer acts on this rom
+		Press(f, "sysPCE");
+		ppu.PerformClick();
+		Assert.True(a.PPUSpeedHack);
 		f.Close();
 	}
 
@@ -252,14 +257,15 @@ public class RomBuilderTests
 	[Fact]
 	public void BuildWritesDrSmsHeadersMarkingGameGearRoms()
 	{
-		// SMS export (region 4), Game Gear (region 6), and Game Gear behind a 512-byte copier header
-		byte[] emu = Bytes(500, 9), sms = new byte[0x8000], gg = new byte[0x8000], copier = new byte[512 + 0x8000];
+		// SMS export (region 4), Game Gear (region 6), Game Gear behind a 512-byte copier header, and an 8 KB SMS rom
+		byte[] emu = Bytes(500, 9), sms = new byte[0x8000], gg = new byte[0x8000], copier = new byte[512 + 0x8000], small = Bytes(0x2000, 1);
 		sms[0] = gg[0] = copier[0] = 0xF3;
 		sms[1] = gg[1] = copier[1] = 0xED;
 		sms[0x7FFF] = 0x4C;
 		gg[0x7FFF] = 0x6C;
 		copier[512 + 0x7FFF] = 0x6C;
 		LinkedList roms = new LinkedList();
+		roms.Insert(new rom(Write("Small.sms", small), FrmMain.sysnumSMS));
 		roms.Insert(new rom(Write("Shinobi.sms", copier), FrmMain.sysnumSMS));
 		roms.Insert(new rom(Write("Sonic.gg", gg), FrmMain.sysnumSMS));
 		roms.Insert(new rom(Write("Alex Kidd.sms", sms), FrmMain.sysnumSMS));
@@ -269,6 +275,7 @@ public class RomBuilderTests
 		Record(o, ref p, 28, "Alex Kidd", sms, 0, 0);
 		Record(o, ref p, 28, "Sonic", gg, 4, 0);
 		Record(o, ref p, 28, "Shinobi", copier, 4, 0);
+		Record(o, ref p, 28, "Small", small, 0, 0);
 		Assert.Equal(o.Length, p);
 	}
 }
