@@ -385,39 +385,39 @@ namespace GBA_Rom_Builder
 		[STAThread]
 		static void Main()
 		{
-			roms[0] = new LinkedList();
-			roms[1] = new LinkedList();
-			roms[2] = new LinkedList();
-			roms[3] = new LinkedList();
+			roms[sysnumNES] = new LinkedList();
+			roms[sysnumPCE] = new LinkedList();
+			roms[sysnumGB] = new LinkedList();
+			roms[sysnumSMS] = new LinkedList();
 
-			sysInfo[0]=new sysDataClass();
-			sysInfo[1]=new sysDataClass();
-			sysInfo[2]=new sysDataClass();
-			sysInfo[3]=new sysDataClass();
+			sysInfo[sysnumNES]=new sysDataClass();
+			sysInfo[sysnumPCE]=new sysDataClass();
+			sysInfo[sysnumGB]=new sysDataClass();
+			sysInfo[sysnumSMS]=new sysDataClass();
 
-			sysInfo[0].EmuName="PocketNES";
-			sysInfo[0].FileExtentions="nes";
-			sysInfo[0].Filter="NES ROMs (*.NES)|*.nes";
-			sysInfo[0].MaxTitleLength=32;
-			sysInfo[0].SysNum=sysnumNES;
+			sysInfo[sysnumNES].EmuName="PocketNES";
+			sysInfo[sysnumNES].FileExtentions="nes";
+			sysInfo[sysnumNES].Filter="NES ROMs (*.NES)|*.nes";
+			sysInfo[sysnumNES].MaxTitleLength=32;
+			sysInfo[sysnumNES].SysNum=sysnumNES;
 
-			sysInfo[1].EmuName="PCEAdvance";
-			sysInfo[1].FileExtentions="pce";
-			sysInfo[1].Filter="PCE ROMs (*.PCE)|*.pce";
-			sysInfo[1].MaxTitleLength=32;
-			sysInfo[1].SysNum=sysnumPCE;
+			sysInfo[sysnumPCE].EmuName="PCEAdvance";
+			sysInfo[sysnumPCE].FileExtentions="pce";
+			sysInfo[sysnumPCE].Filter="PCE ROMs (*.PCE)|*.pce";
+			sysInfo[sysnumPCE].MaxTitleLength=32;
+			sysInfo[sysnumPCE].SysNum=sysnumPCE;
 
-			sysInfo[2].EmuName="Goomba";
-			sysInfo[2].FileExtentions="gb";
-			sysInfo[2].Filter="GB ROMs (*.GB)|*.gb";
-			sysInfo[2].MaxTitleLength=15;
-			sysInfo[2].SysNum=sysnumGB;
+			sysInfo[sysnumGB].EmuName="Goomba";
+			sysInfo[sysnumGB].FileExtentions="gb";
+			sysInfo[sysnumGB].Filter="GB ROMs (*.GB)|*.gb";
+			sysInfo[sysnumGB].MaxTitleLength=15;
+			sysInfo[sysnumGB].SysNum=sysnumGB;
 
-			sysInfo[3].EmuName="DrSMS";
-			sysInfo[3].FileExtentions="sms;gg";
-			sysInfo[3].Filter="SMS/GG ROMs (*.sms;*.gg)|*.sms;*.gg";
-			sysInfo[3].MaxTitleLength=28;
-			sysInfo[3].SysNum=sysnumSMS;
+			sysInfo[sysnumSMS].EmuName="DrSMS";
+			sysInfo[sysnumSMS].FileExtentions="sms;gg";
+			sysInfo[sysnumSMS].Filter="SMS/GG ROMs (*.sms;*.gg)|*.sms;*.gg";
+			sysInfo[sysnumSMS].MaxTitleLength=28;
+			sysInfo[sysnumSMS].SysNum=sysnumSMS;
 			Application.Run(new FrmMain());
 		}
 
