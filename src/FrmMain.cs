@@ -605,10 +605,9 @@ namespace GBA_Rom_Builder
 		}
 		private void nesmenuPPUHack_Click(object sender, System.EventArgs e)
 		{
-			bool checkVal=true;
 			if(currom!=null)
 			{
-				nesmenuPPUHack.Checked ^= checkVal;
+				nesmenuPPUHack.Checked = !nesmenuPPUHack.Checked;
 				currom.PPUSpeedHack=nesmenuPPUHack.Checked;			
 			}
 
@@ -616,10 +615,9 @@ namespace GBA_Rom_Builder
 
 		private void nesmenuCPUHack_Click(object sender, System.EventArgs e)
 		{
-			bool checkVal = true;
 			if(currom!=null)
 			{
-				nesmenuCPUHack.Checked ^= checkVal;
+				nesmenuCPUHack.Checked = !nesmenuCPUHack.Checked;
 				currom.CPUSpeedHack=nesmenuCPUHack.Checked;			
 			}
 
@@ -627,10 +625,9 @@ namespace GBA_Rom_Builder
 
 		private void nesmenuPALTiming_Click(object sender, System.EventArgs e)
 		{
-			bool checkVal = true;
 			if(currom!=null)
 			{
-				nesmenuPALTiming.Checked ^= checkVal;
+				nesmenuPALTiming.Checked = !nesmenuPALTiming.Checked;
 				currom.PALTiming=nesmenuPALTiming.Checked;			
 			}
 		}

@@ -39,13 +39,11 @@ namespace GBA_Rom_Builder
 			public ListNode FindByIndex(int Index)
 			{
 				ListNode c = head;
-				ListNode previous = null;
 				int count = 0;
 				while(c!=null)
 				{
 					if(count++ == Index)
 						return c;
-					previous = c;
 					c=c.next;
 				}
 				return null;
