@@ -370,7 +370,7 @@ namespace GBA_Rom_Builder
 			this.MaximizeBox=false;
 			this.Name="FrmMain";
 			this.Text="GBA ROM Builder";
-			this.Load+=new System.EventHandler (this.Form1_Load);
+			this.Load+=new System.EventHandler (this.FrmMain_Load);
 			((System.ComponentModel.ISupportInitialize)(this.statusBarPanel1)).EndInit ();
 			((System.ComponentModel.ISupportInitialize)(this.statusBarPanel2)).EndInit ();
 			((System.ComponentModel.ISupportInitialize)(this.statusBarPanel3)).EndInit ();
@@ -471,7 +471,7 @@ namespace GBA_Rom_Builder
 				menuSep1.Visible =false;
 			}
 		}
-		private void Form1_Load(object sender, System.EventArgs e)
+		private void FrmMain_Load(object sender, System.EventArgs e)
 		{
 			this.Text =   "GBA ROM Builder " + appVersion ;
 		}
